@@ -1,0 +1,4 @@
+// Stand-in for Boo.Lang: six scripts import this namespace and use nothing from it.
+namespace Boo.Lang
+{
+}
