@@ -133,7 +133,7 @@ namespace UnityEngine
 				clone.gameObject = copy;
 				copy.components.Add(clone);
 			}
-			foreach (Transform child in transform.children.ToArray())
+			foreach (Transform child in transform.children)
 			{
 				child.gameObject.Copy(copy.transform);
 			}
@@ -215,9 +215,9 @@ namespace UnityEngine
 					StartCoroutine(routine);
 				}
 			}
-			catch (TargetInvocationException e)
+			catch (Exception e)
 			{
-				Console.Error.WriteLine(e.InnerException);
+				Console.Error.WriteLine(e.InnerException ?? e);
 			}
 		}
 	}
