@@ -27,8 +27,8 @@ public class GameTests
 	static void Game(int bees)
 	{
 		Program.Open(1);
-		hive_script.bee_qty = bees;
 		Play("wait 0.1");
+		hive_script.bee_qty = bees;
 	}
 
 	static T Find<T>(string name) where T : Component
@@ -236,6 +236,10 @@ public class GameTests
 		Assert.True(hive_script.bee_qty < bees);
 		WaitFor(() => GameObject.Find("GameOverScreen") != null);
 		Assert.Equal("0", Text("bee_counter"));
+		Program.Open(0);
+		Play("click start_button", "wait 0.1");
+		Assert.Equal("15", Text("bee_counter"));
+		Assert.Null(GameObject.Find("GameOverScreen"));
 	}
 
 	[Fact]

@@ -27,6 +27,7 @@ public class hive_script : MonoBehaviour
 
 	public virtual void Start()
 	{
+		bee_qty = 15;
 		bee_text.renderer.material.color = Color.black;
 		honey_text.renderer.material.color = Color.black;
 	}
