@@ -37,21 +37,21 @@ public class InputManager : MonoBehaviour
 		int i = 0;
 		while (i < field_anim.Length)
 		{
-			field_ui_textures[i] = ((Texture2D)(Resources.Load(field_anim[i]) as Texture2D));
+			field_ui_textures[i] = Resources.Load(field_anim[i]) as Texture2D;
 			i++;
 		}
 		field_ui = new Transform[FIELDS];
 		int j = 0;
 		while (j < FIELDS)
 		{
-			GameObject newField = (GameObject)UnityEngine.Object.Instantiate(((GameObject)(Resources.Load("field_ui") as GameObject)),new Vector3((-2.7f + j % 9 * 0.73f),((Mathf.Floor(j / 9) != 0) ? (1.35f) : (2.1f)),-5),Quaternion.Euler(-90,0,0));
-			field_ui[j] = ((Transform)(newField.transform));
+			GameObject newField = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("field_ui"),new Vector3((-2.7f + j % 9 * 0.73f),((Mathf.Floor(j / 9) != 0) ? (1.35f) : (2.1f)),-5),Quaternion.Euler(-90,0,0));
+			field_ui[j] = newField.transform;
 			field_ui[j].name = "field_ui_" + j;
 			field_ui[j].parent = transform;
-			((GameObject)(field_ui[j].gameObject)).renderer.material.mainTexture = ((Texture)(field_ui_textures[6]));
+			field_ui[j].gameObject.renderer.material.mainTexture = field_ui_textures[6];
 			j++;
 		}
-		SFXManager.PlayAudio(((string)(SFXManager.AUDIO_NAMES[15])), ((float)((float)(SFXManager.AUDIO_VOLUMES[15]))));
+		SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[15], SFXManager.AUDIO_VOLUMES[15]);
 		SetQueueDisplay();
 	}
 
@@ -87,7 +87,7 @@ public class InputManager : MonoBehaviour
 	{
 		if (cropStatuses[_field] == 2)
 		{
-			SFXManager.PlayAudio(((string)(SFXManager.AUDIO_NAMES[6])), ((float)((float)(SFXManager.AUDIO_VOLUMES[6]))));
+			SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[6], SFXManager.AUDIO_VOLUMES[6]);
 		}
 		else
 		{
@@ -96,7 +96,7 @@ public class InputManager : MonoBehaviour
 			{
 				if (queue_order[i] == _field)
 				{
-					SFXManager.PlayAudio(((string)(SFXManager.AUDIO_NAMES[7])), ((float)((float)(SFXManager.AUDIO_VOLUMES[7]))));
+					SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[7], SFXManager.AUDIO_VOLUMES[7]);
 					RemoveFromQueue(_field,i);
 					return;
 				}
@@ -104,12 +104,12 @@ public class InputManager : MonoBehaviour
 			}
 			if (queue_order[(queue_order.Length - 1)] != -1)
 			{
-				SFXManager.PlayAudio(((string)(SFXManager.AUDIO_NAMES[8])), ((float)((float)(SFXManager.AUDIO_VOLUMES[8]))));
+				SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[8], SFXManager.AUDIO_VOLUMES[8]);
 			}
 			else
 			{
 				AddToQueue(_field);
-				SFXManager.PlayAudio(((string)(SFXManager.AUDIO_NAMES[6])), ((float)((float)(SFXManager.AUDIO_VOLUMES[6]))));
+				SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[6], SFXManager.AUDIO_VOLUMES[6]);
 			}
 		}
 	}
@@ -168,10 +168,10 @@ public class InputManager : MonoBehaviour
 		int i = 0;
 		while (i < FIELDS)
 		{
-			((GameObject)(field_ui[i].gameObject)).renderer.material.mainTexture = ((Texture)(field_ui_textures[6]));
+			field_ui[i].gameObject.renderer.material.mainTexture = field_ui_textures[6];
 			if (cropStatuses[i] == 2)
 			{
-				((GameObject)(field_ui[i].gameObject)).renderer.material.mainTexture = ((Texture)(field_ui_textures[0]));
+				field_ui[i].gameObject.renderer.material.mainTexture = field_ui_textures[0];
 			}
 			i++;
 		}
@@ -180,7 +180,7 @@ public class InputManager : MonoBehaviour
 		{
 			if (queue_order[j] >= 0)
 			{
-				((GameObject)(field_ui[queue_order[j]].gameObject)).renderer.material.mainTexture = ((Texture)(field_ui_textures[j + 1]));
+				field_ui[queue_order[j]].gameObject.renderer.material.mainTexture = field_ui_textures[j + 1];
 				cropStatuses[queue_order[j]] = 1;
 			}
 			j++;

@@ -14,11 +14,11 @@ public class SFXManager : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		ourAudio = ((AudioSource)(GameObject.Find("SFXSource").GetComponent(typeof(AudioSource))));
+		ourAudio = (AudioSource)GameObject.Find("SFXSource").GetComponent(typeof(AudioSource));
 	}
 	
 	public static void PlayAudio(string audioName, float volume)
 	{
-		ourAudio.PlayOneShot(((AudioClip)(Resources.Load("Audio/SFX/" + audioName))), volume);
+		ourAudio.PlayOneShot((AudioClip)Resources.Load("Audio/SFX/" + audioName), volume);
 	}
 }

@@ -31,8 +31,8 @@ public class Top_UI_Manager : MonoBehaviour
 
 	public virtual void  Awake()
 	{
-		smiley_tex = new Texture2D[((Array)smiley_anim).Length];
-		for (int i = 0; i < ((Array)smiley_anim).Length; i++)
+		smiley_tex = new Texture2D[smiley_anim.Length];
+		for (int i = 0; i < smiley_anim.Length; i++)
 		{
 			smiley_tex[i] = Resources.Load(smiley_anim[i]) as Texture2D;
 		}
@@ -107,7 +107,7 @@ public class Top_UI_Manager : MonoBehaviour
 		SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[16], SFXManager.AUDIO_VOLUMES[16]);
 		GameObject bgAudio = GameObject.Find("BGaudio");
 		Hashtable hashtable = new Hashtable();
-		hashtable.Add("volume", (float)0);
+		hashtable.Add("volume", 0f);
 		hashtable.Add("time", 1f);
 		iTween.AudioTo(bgAudio, hashtable);
 		game_over_timer_text.text = ourTime;

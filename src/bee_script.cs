@@ -117,7 +117,7 @@ public class bee_script : MonoBehaviour
 		if (!hasMission && mission_check_timer >= 1 && target == -1)
 		{
 			mission_check_timer = 0;
-			if (Mathf.Floor((float)(hive_script.bee_qty / 10)) > bee_number)
+			if (Mathf.Floor(hive_script.bee_qty / 10) > bee_number)
 			{
 				CheckTarget();
 			}
@@ -125,7 +125,7 @@ public class bee_script : MonoBehaviour
 		if (anim_timer > ANIM_STEP)
 		{
 			anim_timer = 0;
-			if (anim_state < ((Array)normal_textures).Length - 1)
+			if (anim_state < normal_textures.Length - 1)
 			{
 				bee_transform.gameObject.renderer.material.mainTexture = GetAnimTexture(condition, anim_state);
 				anim_state++;
@@ -252,7 +252,7 @@ public class bee_script : MonoBehaviour
 		condition = 2;
 		iTween.Stop(gameObject);
 		SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[5], SFXManager.AUDIO_VOLUMES[5]);
-		yield return new WaitForSeconds((float)2);
+		yield return new WaitForSeconds(2);
 		ResetBee();
 	}
 
@@ -266,7 +266,7 @@ public class bee_script : MonoBehaviour
 		}
 		target = -1;
 		hasMission = false;
-		transform.position = new Vector2((float)0, -3.2f);
+		transform.position = new Vector2(0, -3.2f);
 	}
 
 	public virtual IEnumerator BeeReturn( int _honey_val )
