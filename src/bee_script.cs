@@ -87,12 +87,12 @@ public class bee_script : MonoBehaviour
 
 	public virtual void  RandomIdleAnim()
 	{
-		int num = UnityEngine.Random.Range(0, 5);
-		bee_circle_path = GameObject.Find("bee_circle_path_" + num).GetComponent("iTweenPath") as iTweenPath;
+		int circle_number = UnityEngine.Random.Range(0, 5);
+		bee_circle_path = GameObject.Find("bee_circle_path_" + circle_number).GetComponent("iTweenPath") as iTweenPath;
 		iTween.MoveTo(gameObject, iTween.Hash(new object[]
 		{
 			"path",
-			iTweenPath.GetPath("bee_circle_path_" + num),
+			iTweenPath.GetPath("bee_circle_path_" + circle_number),
 			"time",
 			20,
 			"oncomplete",
@@ -163,8 +163,8 @@ public class bee_script : MonoBehaviour
 
 	public virtual void  FlyOut( int _target )
 	{
-		int num = UnityEngine.Random.Range(0, 4);
-		SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[10 + num], SFXManager.AUDIO_VOLUMES[10 + num]);
+		int buzz_number = UnityEngine.Random.Range(0, 4);
+		SFXManager.PlayAudio(SFXManager.AUDIO_NAMES[10 + buzz_number], SFXManager.AUDIO_VOLUMES[10 + buzz_number]);
 		iTween.MoveTo(gameObject, iTween.Hash(new object[]
 		{
 			"path",
